@@ -260,7 +260,7 @@ public partial class Inventory_DataXML_VendorsDataXML : System.Web.UI.Page
                         }
                         else
                         {
-                            Response.Write("{\"eidtStatus\":\"0\", \"mesg\":\"ไม่สามารถแก้ไขข้อมูลกลุ่มผู้จัดจำหน่ายได้ กรุณาลองใหม่อีกครั้ง.\"}");
+                            Response.Write("{\"editStatus\":\"0\", \"mesg\":\"ไม่สามารถแก้ไขข้อมูลกลุ่มผู้จัดจำหน่ายได้ กรุณาลองใหม่อีกครั้ง.\"}");
                         }
 
                         break;
