@@ -13,7 +13,7 @@ mysql posinventory < db/schema.sql
 dotnet build src
 
 pkill -f fastcgi-mono-server4 || true
-[ -f /tmp/vendors-nginx.pid ] && nginx -p "$PWD" -c nginx.conf -s stop || true
+[ -f /tmp/vendors-nginx.pid ] && nginx -p "$PWD" -c nginx.conf -s stop 2>/dev/null || true
 nohup fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 >/tmp/vendors-fastcgi.log 2>&1 &
 nginx -p "$PWD" -c nginx.conf
 

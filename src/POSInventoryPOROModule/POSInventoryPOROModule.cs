@@ -50,41 +50,28 @@ namespace POSInventoryPOROModule
 
         private void ListVendor(string where, ref List<ListVendorDetail_Data> list, ref string message)
         {
-            try
-            {
-                using (MySqlDataReader reader = new MySqlCommand(" SELECT VendorID, VendorGroupID, VendorCode, VendorName FROM vendors " + where + " ORDER BY VendorID", conn).ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        ListVendorDetail_Data data = new ListVendorDetail_Data();
-                        data.VendorID = reader.GetInt32("VendorID");
-                        data.VendorGroupID = reader.GetInt32("VendorGroupID");
-                        data.VendorCode = reader.GetString("VendorCode");
-                        data.VendorName = reader.GetString("VendorName");
-                        list.Add(data);
-                    }
-                }
-            }
-            catch (MySqlException ex)
-            {
-                message = ex.Message;
-            }
+            Read(" SELECT VendorID, VendorGroupID, VendorCode, VendorName FROM vendors " + where + " ORDER BY VendorID", list, ref message,
+                reader => new ListVendorDetail_Data { VendorID = reader.GetInt32("VendorID"), VendorGroupID = reader.GetInt32("VendorGroupID"),
+                                                      VendorCode = reader.GetString("VendorCode"), VendorName = reader.GetString("VendorName") });
         }
 
         public void Vendor_ListVendorGroup(ref List<ListVendorGroup_Data> list, ref string message)
         {
+            Read(" SELECT VendorGroupID, ShopID, VendorGroupCode, VendorGroupName FROM vendorgroup ORDER BY VendorGroupID", list, ref message,
+                reader => new ListVendorGroup_Data { VendorGroupID = reader.GetInt32("VendorGroupID"), VendorShopID = reader.GetInt32("ShopID"),
+                                                     VendorGroupCode = reader.GetString("VendorGroupCode"), VendorGroupName = reader.GetString("VendorGroupName") });
+        }
+
+        // Adds a row to the list for each record; a database error leaves its text in message.
+        private void Read<T>(string sql, List<T> list, ref string message, Func<MySqlDataReader, T> row)
+        {
             try
             {
-                using (MySqlDataReader reader = new MySqlCommand(" SELECT VendorGroupID, ShopID, VendorGroupCode, VendorGroupName FROM vendorgroup ORDER BY VendorGroupID", conn).ExecuteReader())
+                using (MySqlDataReader reader = new MySqlCommand(sql, conn).ExecuteReader())
                 {
                     while (reader.Read())
                     {
-                        ListVendorGroup_Data data = new ListVendorGroup_Data();
-                        data.VendorGroupID = reader.GetInt32("VendorGroupID");
-                        data.VendorShopID = reader.GetInt32("ShopID");
-                        data.VendorGroupCode = reader.GetString("VendorGroupCode");
-                        data.VendorGroupName = reader.GetString("VendorGroupName");
-                        list.Add(data);
+                        list.Add(row(reader));
                     }
                 }
             }
