@@ -21,7 +21,7 @@ public class VendorsPageTests : IDisposable
             "INSERT INTO shop_data (ShopID, ShopName) VALUES (9001, 'ร้านทดสอบ'), (9002, 'Second Shop');" +
             "INSERT INTO vendorgroup (VendorGroupID, ShopID, VendorGroupCode, VendorGroupName) VALUES (9001, 9001, 'TG1', 'กลุ่มผัก'), (9002, 9002, 'TG2', 'Meat');" +
             "INSERT INTO vendors (VendorID, VendorGroupID, ShopID, VendorCode, VendorName, VendorFirstName, VendorTelephone) VALUES " +
-            "(9001, 9001, 9001, 'TV-01', 'ผักสดดี', 'สมชาย', '021234567'), (9002, 9002, 9001, 'TV-02', 'Meat Co', '', ''), (9003, 9001, 9002, 'TV-03', 'ผักสดไกล', '', '')");
+            "(9001, 9001, 9001, 'TV-01', 'ผักสดดี', 'สมชาย', '021234567'), (9002, 9002, 9001, 'TV-02', 'Meat Co', '', ''), (9003, 9001, 1, 'TV-03', 'ผักสดไกล', '', '')");
     }
 
     public void Dispose()
@@ -74,6 +74,7 @@ public class VendorsPageTests : IDisposable
         Assert.Single(rows);
         Assert.Equal(new[] { "1", "TV-01", "ผักสดดี", "กลุ่มผัก", "สมชาย", "021234567", "0", "ร้านทดสอบ", "", "9001", "9001" }, Cells(rows[0]).Take(11));
         Assert.Equal("9001", Cells(rows[0]).Last());
+        Assert.Equal(new[] { "9003" }, Rows("action", "load", "vgrid", "9001").Select(r => Cells(r)[9])); // no shopId: the configured shop 1
     }
 
     [Fact]

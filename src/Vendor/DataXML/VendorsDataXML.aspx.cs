@@ -453,7 +453,7 @@ public partial class Inventory_DataXML_VendorsDataXML : System.Web.UI.Page
         }
         else
         {
-            posInv.Vendor_ListVendor(vendorGroupId,int.Parse(Request.Params.Get("shopId")), ref list, ref message);
+            posInv.Vendor_ListVendor(vendorGroupId,int.Parse(shopId), ref list, ref message);
 
         }
 
