@@ -439,7 +439,6 @@ public partial class Inventory_DataXML_VendorsDataXML : System.Web.UI.Page
         string vendorCode = (Request.Params.Get("vendorCode") != null) ? Request.Params.Get("vendorCode") : "";
         string vendorName = (Request.Params.Get("vendorName") != null) ? Request.Params.Get("vendorName") : "";
         string message = "";
-        string shopId2 = Request.Params.Get("shopId");
 
         List<ListVendorDetail_Data> list = new List<ListVendorDetail_Data>();
 
